@@ -110,6 +110,61 @@ namespace Interop.VelriVan {
     }
 
     [System.Runtime.InteropServices.ComImport()]
+    [System.Runtime.InteropServices.GuidAttribute("16B76730-E41B-4FB9-B32C-3643D6AA8391")]
+    [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
+    [System.Runtime.InteropServices.TypeLibTypeAttribute(((short)(4096)))]
+    public interface _IVideoFileEvents {
+        
+        [System.Runtime.InteropServices.DispIdAttribute(1)]
+        void ParsingVideoFile([System.Runtime.InteropServices.InAttribute()] int a, [System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.OutAttribute()] ref short b);
+    }
+
+    [System.Runtime.InteropServices.ComVisibleAttribute(false)]
+    public delegate void _IVideoFileEvents_ParsingVideoFileEventHandler(int a, ref short b);
+
+    [System.Runtime.InteropServices.ComEventInterfaceAttribute(typeof(_IVideoFileEvents), typeof(_IVideoFileEvents_EventProvider))]
+    [System.Runtime.InteropServices.ComVisibleAttribute(false)]
+    [System.Runtime.InteropServices.TypeLibTypeAttribute(((short)(16)))]
+    public interface _IVideoFileEvents_Event {
+        
+        event _IVideoFileEvents_ParsingVideoFileEventHandler ParsingVideoFile;
+    }
+
+    internal sealed partial class _IVideoFileEvents_EventProvider {
+        
+        event _IVideoFileEvents_ParsingVideoFileEventHandler _IVideoFileEvents_Event.ParsingVideoFile {
+            add {
+                add_ParsingVideoFile(value);
+            }
+            remove {
+                remove_ParsingVideoFile(value);
+            }
+        }
+        
+        ~_IVideoFileEvents_EventProvider() {
+            System.Threading.Monitor.Enter(this);
+            try {
+                if ((m_ConnectionPoint != null)) {
+                    int count = m_aEventSinkHelpers.Count;
+                    int i = 0;
+                    for (
+                    ; (i < count); 
+                    i = (i + 1)) {
+                        _IVideoFileEvents_SinkHelper sinkHelper = ((_IVideoFileEvents_SinkHelper)(m_aEventSinkHelpers[i]));
+                        m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+                    }
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
+                }
+            }
+            catch (System.Exception) {
+            }
+            finally {
+                System.Threading.Monitor.Exit(this);
+            }
+        }
+    }
+
+    [System.Runtime.InteropServices.ComImport()]
     [System.Runtime.InteropServices.GuidAttribute("1E3B9A6D-1410-45AB-94A2-944D3AD87A17")]
     [System.Runtime.InteropServices.TypeLibTypeAttribute(((short)(4288)))]
     public interface IVideoFile {
