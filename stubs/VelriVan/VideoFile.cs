@@ -133,13 +133,13 @@ namespace VelriVan
             int fileKind = Kind(fileName);
             if (fileKind == None) return None;
             var stream = Probe("-select_streams v:0 -show_entries stream=width,height,r_frame_rate,start_time", fileName)[0].Split(',', '/');
-            var sound = Probe("-select_streams a:0 -show_entries stream=sample_rate,channels", fileName);
+            var sound = Probe("-select_streams a:0 -show_entries stream=sample_rate,channels", fileName).SelectMany(line => line.Split(',')).ToArray();
             var format = Probe("-show_entries format=start_time,duration", fileName)[0].Split(',');
-            double duration = D(format[1]);
-            videoStart = D(stream[4]) - D(format[0]);
-            hasAudio = sound.Length > 0;
+            double start = D(format[0]), duration = D(format[1]);
+            videoStart = D(stream[4]) - start;
+            hasAudio = sound.Length > 1;
             if (!videoSet) (w, h, rate) = (int.Parse(stream[0]), int.Parse(stream[1]), D(stream[2]) / D(stream[3]));
-            if (!audioSet && hasAudio) (freq, channels) = (int.Parse(sound[0].Split(',')[0]), int.Parse(sound[0].Split(',')[1]));
+            if (!audioSet && hasAudio) (freq, channels) = (int.Parse(sound[0]), int.Parse(sound[1]));
             var packets = Probe("-select_streams v:0 -show_entries packet=pts_time,flags", fileName);
             keyFrames = new List<int>();
             short cancel = 0;
@@ -149,7 +149,7 @@ namespace VelriVan
                 var packet = packets[i].Split(',');
                 if (packet[1].StartsWith("K")) keyFrames.Add(i);
                 if (double.TryParse(packet[0], NumberStyles.Float, CultureInfo.InvariantCulture, out double time))
-                    percent = Math.Max(percent, (int)Math.Min(100, time * 100 / duration));
+                    percent = Math.Max(percent, (int)Math.Min(100, (time - start) * 100 / duration));
                 foreach (var sink in point.Sinks.Values.ToList()) ((_IVideoFileEvents)sink).ParsingVideoFile(percent, ref cancel);
             }
             if (cancel != 0) return None;
