@@ -9,9 +9,9 @@ namespace Interop.VelriVan {
         
         public int m_dwCookie;
         
-        public void ParsingVideoFile(int a, ref short b) {
+        public void ParsingVideoFile(int percent, ref short cancel) {
             if ((m_ParsingVideoFileDelegate != null)) {
-                m_ParsingVideoFileDelegate(a, ref b);
+                m_ParsingVideoFileDelegate(percent, ref cancel);
             }
         }
 
@@ -116,11 +116,11 @@ namespace Interop.VelriVan {
     public interface _IVideoFileEvents {
         
         [System.Runtime.InteropServices.DispIdAttribute(1)]
-        void ParsingVideoFile([System.Runtime.InteropServices.InAttribute()] int a, [System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.OutAttribute()] ref short b);
+        void ParsingVideoFile([System.Runtime.InteropServices.InAttribute()] int percent, [System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.OutAttribute()] ref short cancel);
     }
 
     [System.Runtime.InteropServices.ComVisibleAttribute(false)]
-    public delegate void _IVideoFileEvents_ParsingVideoFileEventHandler(int a, ref short b);
+    public delegate void _IVideoFileEvents_ParsingVideoFileEventHandler(int percent, ref short cancel);
 
     [System.Runtime.InteropServices.ComEventInterfaceAttribute(typeof(_IVideoFileEvents), typeof(_IVideoFileEvents_EventProvider))]
     [System.Runtime.InteropServices.ComVisibleAttribute(false)]
