@@ -112,7 +112,7 @@ namespace Interop.VelriVan {
     [System.Runtime.InteropServices.ComImport()]
     [System.Runtime.InteropServices.GuidAttribute("16B76730-E41B-4FB9-B32C-3643D6AA8391")]
     [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
-    [System.Runtime.InteropServices.TypeLibTypeAttribute(((short)(4096)))]
+    [System.Runtime.InteropServices.TypeLibTypeAttribute(System.Runtime.InteropServices.TypeLibTypeFlags.FDispatchable)]
     public interface _IVideoFileEvents {
         
         [System.Runtime.InteropServices.DispIdAttribute(1)]
@@ -124,7 +124,7 @@ namespace Interop.VelriVan {
 
     [System.Runtime.InteropServices.ComEventInterfaceAttribute(typeof(_IVideoFileEvents), typeof(_IVideoFileEvents_EventProvider))]
     [System.Runtime.InteropServices.ComVisibleAttribute(false)]
-    [System.Runtime.InteropServices.TypeLibTypeAttribute(((short)(16)))]
+    [System.Runtime.InteropServices.TypeLibTypeAttribute(System.Runtime.InteropServices.TypeLibTypeFlags.FHidden)]
     public interface _IVideoFileEvents_Event {
         
         event _IVideoFileEvents_ParsingVideoFileEventHandler ParsingVideoFile;
@@ -166,7 +166,7 @@ namespace Interop.VelriVan {
 
     [System.Runtime.InteropServices.ComImport()]
     [System.Runtime.InteropServices.GuidAttribute("1E3B9A6D-1410-45AB-94A2-944D3AD87A17")]
-    [System.Runtime.InteropServices.TypeLibTypeAttribute(((short)(4288)))]
+    [System.Runtime.InteropServices.TypeLibTypeAttribute(System.Runtime.InteropServices.TypeLibTypeFlags.FDual | System.Runtime.InteropServices.TypeLibTypeFlags.FNonExtensible | System.Runtime.InteropServices.TypeLibTypeFlags.FDispatchable)]
     public interface IVideoFile {
         
         [System.Runtime.InteropServices.DispIdAttribute(1)]
