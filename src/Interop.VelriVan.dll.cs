@@ -30,26 +30,8 @@ namespace Interop.VelriVan {
         private System.Runtime.InteropServices.UCOMIConnectionPoint m_ConnectionPoint;
         
         private void Init() {
-            System.Runtime.InteropServices.UCOMIConnectionPoint tempConnectionPoint = null;
-            System.Guid tempGuid = new System.Guid(new byte[] {
-                        48, 
-                        103, 
-                        183, 
-                        22, 
-                        27, 
-                        228, 
-                        185, 
-                        79, 
-                        179, 
-                        44, 
-                        54, 
-                        67, 
-                        214, 
-                        170, 
-                        131, 
-                        145});
-            m_ConnectionPointContainer.FindConnectionPoint(ref tempGuid, out tempConnectionPoint);
-            m_ConnectionPoint = ((System.Runtime.InteropServices.UCOMIConnectionPoint)(tempConnectionPoint));
+            System.Guid tempGuid = typeof(_IVideoFileEvents).GUID;
+            m_ConnectionPointContainer.FindConnectionPoint(ref tempGuid, out m_ConnectionPoint);
             m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
         
